@@ -111,7 +111,9 @@ namespace EvreVo
                     }
                     System.IO.File.Copy(soursePath, appfilepath + @"\StartFamily.exe", true);
                     string inipath = appfilepath + @"\PCConfig.INI";
-                    WinApi.WritePrivateProfileString("Param", "startpath", System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName, inipath);
+                    // The client's own file: where a runtime hosts it, the process's main module is
+                    // the runtime instead.
+                    WinApi.WritePrivateProfileString("Param", "startpath", System.Windows.Forms.Application.ExecutablePath, inipath);
                     return appfilepath + @"\StartFamily.exe";
                 }
                 else

@@ -123,7 +123,10 @@ namespace EvreVo
         {
             try
             {
-                Type objectType = Type.GetTypeFromCLSID(new Guid(CLSID_FIREWALL_MANAGER));
+                // HNetCfg.FwMgr is the ProgID of CLSID_FIREWALL_MANAGER. Where COM is missing,
+                // looking it up throws into the catch below; creating a class found by CLSID
+                // there would abort the runtime instead.
+                Type objectType = Type.GetTypeFromProgID("HNetCfg.FwMgr");
                 return Activator.CreateInstance(objectType) as INetFwMgr;
             }
             catch

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using FAMILY_LOGSERVICE;
 using WebRequestAPP;
 using EvreVo;
 using System.IO;   

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace EvreVo
+{
+    /// <summary>
+    /// Base of the client's windows.
+    /// </summary>
+    public class MainBaseForm : Form
+    {
+    }
+}
