@@ -253,7 +253,7 @@ static class Program
             case "get_update_version_desc":
                 string latest = Get("latest");
                 if (latest == Get("version")) return "{\"code\": -1, \"msg\": \"no new version\"}";
-                return string.Format("{{\"code\": 0, \"list\": [{{\"version\": \"{0}\", \"version_code\": \"{0}\", \"desc_cn\": \"修复已知问题\", \"local_exist\": {1}}}]}}",
+                return string.Format("{{\"code\": 0, \"version\": \"{0}\", \"version_code\": \"{0}\", \"desc_cn\": \"修复已知问题\", \"local_exist\": {1}}}",
                     latest, PackageExists(latest) ? 1 : 0);
             default:
                 return "{\"code\": -1, \"msg\": \"unknown action\"}";

@@ -30,7 +30,7 @@ namespace EvreVo
             // 
             // Downloadbutton
             // 
-            this.Downloadbutton.Location = new System.Drawing.Point(360, 360);
+            this.Downloadbutton.Location = new System.Drawing.Point(360, 340);
             this.Downloadbutton.Name = "Downloadbutton";
             this.Downloadbutton.Size = new System.Drawing.Size(160, 45);
             this.Downloadbutton.TabIndex = 1;
@@ -39,7 +39,7 @@ namespace EvreVo
             // 
             // Cancelbutton
             // 
-            this.Cancelbutton.Location = new System.Drawing.Point(560, 360);
+            this.Cancelbutton.Location = new System.Drawing.Point(560, 340);
             this.Cancelbutton.Name = "Cancelbutton";
             this.Cancelbutton.Size = new System.Drawing.Size(160, 45);
             this.Cancelbutton.TabIndex = 2;
@@ -48,6 +48,8 @@ namespace EvreVo
             // 
             // BeforeDownLoadForm
             // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(10F, 22F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(762, 453);
             this.Controls.Add(this.Tiplabel);

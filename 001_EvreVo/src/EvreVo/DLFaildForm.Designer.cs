@@ -31,7 +31,7 @@ namespace EvreVo
             // 
             // TryAgainbutton
             // 
-            this.TryAgainbutton.Location = new System.Drawing.Point(360, 360);
+            this.TryAgainbutton.Location = new System.Drawing.Point(360, 340);
             this.TryAgainbutton.Name = "TryAgainbutton";
             this.TryAgainbutton.Size = new System.Drawing.Size(160, 45);
             this.TryAgainbutton.TabIndex = 1;
@@ -40,7 +40,7 @@ namespace EvreVo
             // 
             // Closebutton
             // 
-            this.Closebutton.Location = new System.Drawing.Point(560, 360);
+            this.Closebutton.Location = new System.Drawing.Point(560, 340);
             this.Closebutton.Name = "Closebutton";
             this.Closebutton.Size = new System.Drawing.Size(160, 45);
             this.Closebutton.TabIndex = 2;
@@ -49,6 +49,8 @@ namespace EvreVo
             // 
             // DLFaildForm
             // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(10F, 22F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(762, 453);
             this.Controls.Add(this.Faildlabel);

@@ -48,7 +48,7 @@ namespace EvreVo
             // 
             // Minibutton
             // 
-            this.Minibutton.Location = new System.Drawing.Point(560, 360);
+            this.Minibutton.Location = new System.Drawing.Point(560, 340);
             this.Minibutton.Name = "Minibutton";
             this.Minibutton.Size = new System.Drawing.Size(160, 45);
             this.Minibutton.TabIndex = 3;
@@ -57,6 +57,8 @@ namespace EvreVo
             // 
             // DownLoadTipForm
             // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(10F, 22F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(762, 453);
             this.Controls.Add(this.Tiplabel);

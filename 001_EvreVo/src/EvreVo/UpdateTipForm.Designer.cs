@@ -41,7 +41,7 @@ namespace EvreVo
             // 
             // Updatebutton
             // 
-            this.Updatebutton.Location = new System.Drawing.Point(360, 360);
+            this.Updatebutton.Location = new System.Drawing.Point(360, 340);
             this.Updatebutton.Name = "Updatebutton";
             this.Updatebutton.Size = new System.Drawing.Size(160, 45);
             this.Updatebutton.TabIndex = 2;
@@ -50,7 +50,7 @@ namespace EvreVo
             // 
             // Closebutton
             // 
-            this.Closebutton.Location = new System.Drawing.Point(560, 360);
+            this.Closebutton.Location = new System.Drawing.Point(560, 340);
             this.Closebutton.Name = "Closebutton";
             this.Closebutton.Size = new System.Drawing.Size(160, 45);
             this.Closebutton.TabIndex = 3;
@@ -59,6 +59,8 @@ namespace EvreVo
             // 
             // UpdateTipForm
             // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(10F, 22F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(762, 453);
             this.Controls.Add(this.Tiplabel);

@@ -378,6 +378,10 @@ namespace WebRequestAPP
                 else
                     param += param;
 
+            // As in Post: without it a GET sent before any other request fails the service's
+            // certificate.
+            ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CheckValidationResult);
+
             HttpWebRequest httpRequest = WebRequest.Create(url) as HttpWebRequest;
             httpRequest.Method = "GET";
             httpRequest.ContentType = "application/x-www-form-urlencoded";
@@ -1063,6 +1067,9 @@ namespace WebRequestAPP
                 DataInfoManager.m_dlstatus = DOWNLOAD_ERR_CODE.DOWNLOAD_FAILED;
                 return;
             }
+            // Closed on every return below; a response left open keeps one of the few
+            // connections to the service, and further requests then wait for it.
+            using (response)
             while (DataInfoManager.m_dlstatus != DOWNLOAD_ERR_CODE.DOWNLOAD_SUCCESS)
             {
                 try
