@@ -1,18 +1,10 @@
 namespace EvreVo
 {
     /// <summary>
-    /// The device's description, and str_info, the text of its binding QR code.
+    /// The device's description with the fields of its binding QR code; str_info is that code's text.
     /// </summary>
-    public class QRcodeInfo
+    public class QRcodeInfo : Sysinfo
     {
-        public string str_Model = "";
-        public string str_sn = "";
-        public string str_rcode = "";
-        public string str_mac = "";
-        public string str_info = "";
-        public string str_version = "";
-        public string str_versionID = "";
-        public string str_version_code = "";
         public string str_number = "";
         public string str_rct = "";
         public string str_owner = "";
