@@ -34,13 +34,15 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
-        /// A failure code restarts nothing.
+        /// A failure code restarts nothing; the reply comes even when the GET is the first request.
         /// </summary>
         [Fact]
         public void FailedStoragePathRestartsNothing()
         {
             Service.EnsureRunning();
             Service.StartThreads();
+            // The queued GET trusts the service's certificate by itself.
+            System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
             long nLog = Service.LogLength();
             RequestManager.ChangeStorPath("/nonexistent/evrevo", Service.NewFolder());
             Service.WaitFor(() => Service.LogSince(nLog).Contains("{\"code\": -2005}"));
@@ -86,9 +88,8 @@ namespace EvreVo.Tests
         [Fact]
         public void EveryUrlKeepsItsAction()
         {
-            DataInfoManager.SetAccessCode("");
-            DataInfoManager.SetMAC("");
-            DataInfoManager.MakeMD5Code();
+            // As before any token is made.
+            typeof(DataInfoManager).GetField("m_strMD5Code", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "");
             STR_URL[] urls =
             {
                 RequestManager.MakeGetSysInfoUrl(), RequestManager.MakeExitServerUrl(), RequestManager.MakerebootServerUrl(),
