@@ -344,7 +344,6 @@ static class Program
                 File.Move(part, target);
                 send("{\"code\": 0}");
             }
-            catch (UnauthorizedAccessException) { send("{\"code\": -2098}"); }
             catch (IOException e)
             {
                 Console.WriteLine("dl_new_firmver: {0}", e.Message);
