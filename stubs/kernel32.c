@@ -3,13 +3,17 @@
  * through DllImport("kernel32"): GetPrivateProfileString and WritePrivateProfileString.
  * Windows' kernel32 is not available here; Mono loads this library (libkernel32.so) from the
  * folder of the exe. Sections and keys match case-insensitively, as on Windows; paths may use
- * '\' separators.
+ * '\' separators. Calls are serialized, as Windows serializes them, so that threads writing
+ * different keys of one file don't lose each other's writes.
  */
 #include <ctype.h>
+#include <pthread.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
+
+static pthread_mutex_t profile_lock = PTHREAD_MUTEX_INITIALIZER;
 
 static char *unix_path(const char *path)
 {
@@ -76,7 +80,9 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
     if (!retval || size <= 0) return 0;
     snprintf(value, sizeof value, "%s", def ? def : "");
     path = unix_path(filepath ? filepath : "");
+    pthread_mutex_lock(&profile_lock);
     buf = read_all(path, &len);
+    pthread_mutex_unlock(&profile_lock);
     free(path);
     if (buf && section && key) {
         for (line = strtok_r(buf, "\r\n", &save); line && !found; line = strtok_r(NULL, "\r\n", &save)) {
@@ -101,8 +107,9 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
     FILE *out;
     if (!section || !filepath) return 0;
     path = unix_path(filepath);
+    pthread_mutex_lock(&profile_lock);
     buf = read_all(path, &len);
-    if (!(out = fopen(path, "wb"))) { free(buf); free(path); return 0; }
+    if (!(out = fopen(path, "wb"))) { pthread_mutex_unlock(&profile_lock); free(buf); free(path); return 0; }
     for (p = buf; p && *p; p = next) {
         size_t n = strcspn(p, "\r\n");
         char line[4096];
@@ -132,6 +139,7 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
         fprintf(out, "%s=%s\r\n", key, val);
     }
     fclose(out);
+    pthread_mutex_unlock(&profile_lock);
     free(buf);
     free(path);
     return 1;

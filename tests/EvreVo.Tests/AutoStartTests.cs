@@ -37,7 +37,7 @@ namespace EvreVo.Tests
             AutoStartClass.CreateDesktopQuick(startup, "Desk", target);
             AutoStartClass.CreateDesktopQuick(startup, "Desk", target);
             Assert.False(File.Exists(Path.Combine(startup, "Desk.lnk")));
-            Assert.Equal(1, Directory.GetFiles(startup, "*.lnk").Length);
+            Assert.Single(Directory.GetFiles(startup, "*.lnk"));
 
             AutoStartClass.SetAutoRun(target, "EvreVoTest", true);
             Assert.Equal(target, Registry.LocalMachine.CreateSubKey(@"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run\").GetValue("EvreVoTest"));
