@@ -22,14 +22,18 @@ namespace EvreVo.Tests
             {
                 Directory.Delete(uploads, true);
             }
+            // The service writes its files before it replies, and the reply is logged.
+            long from = Service.LogLength();
             RequestManager.SendMSGTOServer("user@example.com", "feedback", "PC", 7, "without file", false);
-            Service.WaitFor(() => Directory.Exists(uploads) && Directory.GetFiles(uploads).Length == 1);
+            Service.WaitFor(() => Service.LogSince(from).Contains("服务器返回 {"));
             // The report's id has a resolution of one second.
             System.Threading.Thread.Sleep(1000);
             MemoryStream file = new MemoryStream(Encoding.UTF8.GetBytes("log line"));
             file.Position = file.Length;
+            from = Service.LogLength();
             RequestManager.SendMSGTOServer("user@example.com", "feedback", "PC", 8, "with file", false, "client.log", file);
-            Service.WaitFor(() => Directory.GetFiles(uploads).Length == 3);
+            Service.WaitFor(() => Service.LogSince(from).Contains("服务器返回 {"));
+            Assert.Equal(3, Directory.GetFiles(uploads).Length);
             string[] reports = Directory.GetFiles(uploads, "*.txt").Select(File.ReadAllText).ToArray();
             Assert.Contains(reports, r => r.Contains("errorMsg=without file") && r.Contains("errorCode=7") && r.Contains("sourceType=3"));
             Assert.Contains(reports, r => r.Contains("errorMsg=with file"));

@@ -26,6 +26,8 @@ namespace EvreVo
             {
                 WriteText(body, "--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\""
                     + Path.GetFileName(parameter.FileNameValue) + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+                // From the start on every try: a retried report sends its whole file again.
+                parameter.UploadStream.Position = 0;
                 parameter.UploadStream.CopyTo(body);
                 WriteText(body, "\r\n");
             }
