@@ -8,8 +8,28 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
+[assembly: AssemblyFixture(typeof(EvreVo.Tests.ServiceFixture))]
+
 namespace EvreVo.Tests
 {
+    /// <summary>
+    /// When the run ends: stops the service the tests started, as the client does,
+    /// and removes the certificate the service made for this run's port.
+    /// </summary>
+    public sealed class ServiceFixture : IDisposable
+    {
+        public void Dispose()
+        {
+            Service.Stop();
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "httplistener");
+            if (Directory.Exists(folder))
+            {
+                File.Delete(Path.Combine(folder, Service.Port + ".cer"));
+                File.Delete(Path.Combine(folder, Service.Port + ".pvk"));
+            }
+        }
+    }
+
     /// <summary>
     /// The local storage service stand-in beside the programs (the test folder), on a free port,
     /// started the way the client starts it; and what the tests need to drive the windows.

@@ -127,7 +127,7 @@ namespace EvreVo.Tests
             Timer answerer = new Timer { Interval = 300 };
             answerer.Tick += delegate
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "海康云智存" && !(f is MainForm));
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
                 if (box != null)
                 {
                     box.Controls.OfType<Button>().Single(b => b.Text == answer).PerformClick();
