@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -13,13 +14,14 @@ using Xunit;
 namespace EvreVo.Tests
 {
     /// <summary>
-    /// When the run ends: stops the service the tests started, as the client does,
-    /// and removes the certificate the service made for this run's port.
+    /// When the run ends: stops the request threads and the service the tests started, as the
+    /// client does, and removes the certificate the service made for this run's port.
     /// </summary>
     public sealed class ServiceFixture : IDisposable
     {
         public void Dispose()
         {
+            Service.StopThreads();
             Service.Stop();
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "httplistener");
             if (Directory.Exists(folder))
@@ -118,9 +120,23 @@ namespace EvreVo.Tests
         /// </summary>
         public static void StartThreads()
         {
-            ThreadManager.Dispose();
+            StopThreads();
             RequestManager.RequestInit();
             RequestManager.Requeststart();
+        }
+
+        /// <summary>
+        /// Request threads stopped, and the manage thread of the last start ended, so that only
+        /// one ever runs and nothing changes the thread lists while it stops them.
+        /// </summary>
+        public static void StopThreads()
+        {
+            ThreadManager.Dispose();
+            Thread manage = (Thread)typeof(ThreadManager).GetField("m_ManageThread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            if ((manage.ThreadState & ThreadState.Unstarted) == 0)
+            {
+                Assert.True(manage.Join(30000), "the manage thread did not end");
+            }
         }
 
         /// <summary>

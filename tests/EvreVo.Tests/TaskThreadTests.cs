@@ -11,11 +11,15 @@ namespace EvreVo.Tests
     {
         static object Field(string name) => typeof(ThreadManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-        public TaskThreadTests() => ThreadManager.ForceClear();
+        public TaskThreadTests()
+        {
+            Service.StopThreads();
+            ThreadManager.ForceClear();
+        }
 
         public void Dispose()
         {
-            ThreadManager.Dispose();
+            Service.StopThreads();
             RequestManager.RequestInit();
         }
 
