@@ -131,9 +131,8 @@ namespace StartFamily
                 return;
             }
 
-            // This writes Config.INI, while GetConfig reads PCConfig.INI, so a value written here
-            // is not returned by GetConfig.
-            string strPath = DataInfoManager.m_strDataDirectory + "\\Config.INI";
+            // The file that GetConfig reads.
+            string strPath = DataInfoManager.m_strDataDirectory + "\\PCConfig.INI";
             // This buffer is never read.
             StringBuilder temp = new StringBuilder(500);
             // If the file or key does not exist yet, the profile API creates it; the success

@@ -33,7 +33,7 @@ namespace EvreVo.Tests
             Assert.Equal("0", SF.GetConfig("AutoBackupStart"));
         }
 
-        // An existing file is read as is, only from [BackupTime]; ModifyConfig goes to Config.INI.
+        // An existing file is read as is, only from [BackupTime], where ModifyConfig writes.
         [Fact]
         public void LookupsAndModifyConfig()
         {
@@ -45,11 +45,13 @@ namespace EvreVo.Tests
             Assert.Equal("", SF.GetConfig("Unknown"));
 
             SF.ModifyConfig("AutoBackupEnd", "");
-            Assert.False(SF.ExistINIFile("Config.INI"));
-            SF.ModifyConfig("AutoBackupEnd", "3");
-            Assert.True(SF.ExistINIFile("Config.INI"));
-            Assert.Equal("3", SF.IniReadValue1(dir, "BackupTime", "AutoBackupEnd"));
             Assert.Equal("6", SF.GetConfig("AutoBackupEnd"));
+            SF.ModifyConfig("AutoBackupEnd", "3");
+            Assert.Equal("3", SF.GetConfig("AutoBackupEnd"));
+            Assert.Equal("9", SF.IniReadValue("Param", "AutoBackupStart"));
+
+            File.WriteAllText(Path.Combine(dir, "Config.INI"), "[BackupTime]\r\nAutoBackupEnd=5\r\n");
+            Assert.Equal("5", SF.IniReadValue1(dir, "BackupTime", "AutoBackupEnd"));
         }
     }
 }
