@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Security;
 using WebRequestAPP;
 using Xunit;
 
@@ -112,6 +114,18 @@ namespace EvreVo.Tests
             DataInfoManager.m_Regstatus = SYSSTATUS_CODE.OPERATION_NOREG;
             HttpUtility.GetSysStatus();
             Assert.Equal(SYSSTATUS_CODE.OPERATION_REG, DataInfoManager.m_Regstatus);
+            // Only the service on the loopback address passes with its own certificate.
+            var trust = ServicePointManager.ServerCertificateValidationCallback;
+            Assert.False(trust(WebRequest.Create("https://logs.example/log/upload"), null, null, SslPolicyErrors.RemoteCertificateChainErrors));
+            Assert.True(trust(WebRequest.Create("https://logs.example/log/upload"), null, null, SslPolicyErrors.None));
+            Assert.True(trust(WebRequest.Create("https://127.0.0.1:" + Service.Port + "/"), null, null, SslPolicyErrors.RemoteCertificateChainErrors));
+
+            // A GET's parameters go into its URL.
+            Assert.Contains("\"sys_status\"", HttpUtility.Request("GET", "rest/1.1/native", "?access_token=t&action=get_sys_status"));
+            using (StreamReader reply = new StreamReader(HttpUtility.RequestStream("GET", "rest/1.1/native", "access_token=t&action=get_sys_status")))
+            {
+                Assert.Contains("\"sys_status\"", reply.ReadToEnd());
+            }
             HttpUtility.GetQRCodeDesc();
             Assert.Equal("V3.0.0_Build_250101", DataInfoManager.GetQRcode().str_version);
             Assert.Equal(Service.Ask("get_inet_state").Contains("\"online\": 1"), HttpUtility.GetNetstatus());

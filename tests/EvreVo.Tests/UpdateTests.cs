@@ -102,6 +102,13 @@ namespace EvreVo.Tests
             Service.Click(update, "TryAgainbutton");
             Service.WaitFor(() => Service.Page(update) is DLFaildForm && Service.Find<Label>(update, "Faildlabel").Text == "下载失败：服务程序异常");
 
+            // The service stops while the package comes in.
+            Service.Restart("storpath=" + store, "version=" + Old, "latest=" + New);
+            Service.Click(update, "TryAgainbutton");
+            Service.WaitFor(() => DataInfoManager.m_dlstatus == DOWNLOAD_ERR_CODE.DOWNLOAD_MID);
+            Service.Stop();
+            Service.WaitFor(() => Service.Page(update) is DLFaildForm && Service.Find<Label>(update, "Faildlabel").Text == "下载失败：服务程序异常");
+
             Service.Restart("storpath=" + store, "version=" + Old, "latest=" + New);
             Service.Click(update, "TryAgainbutton");
             Service.WaitFor(() => Service.Page(update) is UpdateTipForm);

@@ -213,7 +213,7 @@ namespace WebRequestAPP
             ServicePointManager.ServerCertificateValidationCallback = delegate(
            object obj, X509Certificate certificate, X509Chain chain, SslPolicyErrors errors)
             {
-                return true;
+                return CheckValidationResult(obj, certificate, chain, errors);
             };
 
             request = WebRequest.Create(strUrl) as HttpWebRequest;
@@ -287,15 +287,21 @@ namespace WebRequestAPP
             if (m_liveRequest.ContainsKey(nID))
             {
                 m_liveRequest.Remove(nID);
+                bRet = true;
             }
             return bRet;
         }
 
 
 
+        /// <summary>
+        /// The local service on the loopback address answers with its own self-signed certificate;
+        /// any other server must show a valid one.
+        /// </summary>
         public static bool CheckValidationResult(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors errors)
         {
-            return true;
+            HttpWebRequest request = sender as HttpWebRequest;
+            return errors == SslPolicyErrors.None || (request != null && request.Address.IsLoopback);
         }
 
         public static string Post(string url, string param, Action<HttpStatusCode, string> onComplete = null)
@@ -374,9 +380,9 @@ namespace WebRequestAPP
 
             if (!string.IsNullOrEmpty(param))
                 if (!param.StartsWith("?"))
-                    param = param + "?" + param;
+                    url = url + "?" + param;
                 else
-                    param += param;
+                    url += param;
 
             // As in Post: without it a GET sent before any other request fails the service's
             // certificate.
@@ -400,9 +406,9 @@ namespace WebRequestAPP
 
             if (!string.IsNullOrEmpty(param))
                 if (!param.StartsWith("?"))
-                    param = param + "?" + param;
+                    url = url + "?" + param;
                 else
-                    param += param;
+                    url += param;
 
             HttpWebRequest httpRequest = WebRequest.Create(url) as HttpWebRequest;
             httpRequest.Method = "GET";
@@ -564,7 +570,7 @@ namespace WebRequestAPP
             }
 
 
-            m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+            if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
             RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
             m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -605,7 +611,7 @@ namespace WebRequestAPP
             }
 
 
-            m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+            if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
             RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
             m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -647,7 +653,7 @@ namespace WebRequestAPP
             }
 
 
-            m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+            if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
             RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
             m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -694,7 +700,7 @@ namespace WebRequestAPP
             }
 
 
-            m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+            if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
             RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
             m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -736,7 +742,7 @@ namespace WebRequestAPP
                 }
 
 
-                m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -782,7 +788,7 @@ namespace WebRequestAPP
                 }
 
 
-                m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -828,7 +834,7 @@ namespace WebRequestAPP
                 }
 
 
-                m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -930,7 +936,7 @@ namespace WebRequestAPP
                 }
 
 
-                m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -983,7 +989,7 @@ namespace WebRequestAPP
                 }
 
 
-                m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -1075,6 +1081,12 @@ namespace WebRequestAPP
                 try
                 {
                     string result=reader.ReadLine();
+                    if (result == null)
+                    {
+                        // The stream ended without a code: the service stopped during the download.
+                        DataInfoManager.m_dlstatus = DOWNLOAD_ERR_CODE.DOWNLOAD_FAILED;
+                        return;
+                    }
                     string code = ParseManager.ParseKeyValue("code", result, false);
                     
                     if (!string.IsNullOrEmpty(code))
