@@ -12,7 +12,7 @@ namespace EvreVo.Tests
         static string Value(ExceptionMsg m, string name) => m.GetParam().listParams.Single(p => p.strParam == name).strValue;
 
         [Fact]
-        public void ParamsEscapeAndStopAtFirstEmptyValue()
+        public void ParamsEscapeAndSkipEmptyValues()
         {
             var p = new PARAMS();
             Assert.Equal("", p.getStringParams());
@@ -26,7 +26,9 @@ namespace EvreVo.Tests
             token.AddParam("a", "1");
             token.AddParam("access_token", "");
             token.AddParam("action", "login");
-            Assert.Equal("a=1&", token.getStringParams());
+            token.AddParam("msg", "say \"hi\" at C:\\x");
+            Assert.Equal("a=1&action=login&msg=say \"hi\" at C:\\x", token.getStringParams());
+            Assert.Equal("{\"a\":\"1\",\"access_token\":\"\",\"action\":\"login\",\"msg\":\"say \\\"hi\\\" at C:\\\\x\"}", token.getStringBody());
         }
 
         [Fact]

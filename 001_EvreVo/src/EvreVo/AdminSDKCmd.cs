@@ -173,10 +173,11 @@ namespace EvreVo
             if (listParams == null) return str;
             foreach (var param in listParams)
             {
+                // A parameter with an empty value is left out; the ones after it still follow.
+                if (String.IsNullOrEmpty(param.strValue))
+                    continue;
                 if (0 != nIndex)
                     str += "&";
-                if (String.IsNullOrEmpty(param.strValue))
-                    return str;
                 // Only '&', '#' and '+' are escaped, because they would split the query or change
                 // its meaning. Every other character, '%' and '=' included, passes through
                 // unchanged.
@@ -194,7 +195,7 @@ namespace EvreVo
             int nIndex = 0;
 
             // This gives a flat object whose values are all JSON strings, e.g. {"a":"1","b":"x"}.
-            // Values are inserted as they are, with no escaping.
+            // A '\' or '"' in a value is escaped, so the string stays valid JSON.
             foreach (var param in listParams)
             {
                 if (0 != nIndex)
@@ -205,7 +206,7 @@ namespace EvreVo
                 str += param.strParam;
                 str += "\":";
                 str +="\"";
-                str += param.strValue;
+                str += param.strValue.Replace("\\", "\\\\").Replace("\"", "\\\"");
                 str += "\"";
                 nIndex++;
             }
@@ -481,6 +482,7 @@ namespace EvreVo
                 // character depend on the local system settings.
                 Byte[] fromData = System.Text.Encoding.Default.GetBytes(msgId + ServerMsg.SECRET); 
                 Byte[] targetData = md5.ComputeHash(fromData); 
+                md5.Dispose();
                 StrMD5 = ""; 
                 foreach (Byte b in targetData) 
                 { 
@@ -504,6 +506,7 @@ namespace EvreVo
                 // and msgType 1 give "3FFFFFFFFFFFF1" followed by msgId and the secret.
                 Byte[] fromData = System.Text.Encoding.Default.GetBytes(sourceType + sourceId + msgType + msgId + ServerMsg.SECRET); 
                 Byte[] targetData = md5.ComputeHash(fromData); 
+                md5.Dispose();
                 StrMD5 = ""; 
                 foreach (Byte b in targetData) 
                 { 

@@ -92,7 +92,11 @@ namespace EvreVo
         /// </summary>
         public static void MakeMD5Code()
         {
-            byte[] data = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(m_strAccessCode + m_strMAC));
+            byte[] data;
+            using (MD5 md5 = MD5.Create())
+            {
+                data = md5.ComputeHash(Encoding.UTF8.GetBytes(m_strAccessCode + m_strMAC));
+            }
             StringBuilder sb = new StringBuilder();
             foreach (byte b in data)
             {
@@ -102,8 +106,8 @@ namespace EvreVo
         }
 
         /// <summary>
-        /// Never empty: PARAMS.getStringParams stops at the first empty value and would drop the
-        /// action after the token.
+        /// Never empty: PARAMS.getStringParams leaves out an empty value, and the URL would go
+        /// without its token.
         /// </summary>
         public static string GetMD5Code()
         {
