@@ -163,6 +163,9 @@ namespace EvreVo.Tests
                 ParseQRCodeInfo(J("{'sn': 'S2', 'info': 'https://q.example/?sn=S2', 'rct': 'x'}"));
                 Assert.False(QRChange);
                 Assert.Equal("https://q.example/?sn=S2", GetQRcode().str_info);
+                // A value with a comma is cut there; the fields after it are still read.
+                ParseQRCodeInfo(J("{'sn': 'S3', 'info': 'a,b', 'model': 'M3'}"));
+                Assert.Equal(new[] { "S3", "a", "M3" }, new[] { GetQRcode().str_sn, GetQRcode().str_info, GetQRcode().str_Model });
             }
             finally
             {
@@ -170,6 +173,14 @@ namespace EvreVo.Tests
                 StartFamily.DataInfoManager.m_strDataDirectory = data;
                 Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void DeviceInfoIsReturned()
+        {
+            DeviceInfo d = ParseDeviceInfo(J("{'product_model': 'EV-S1', 'version': 'V1, beta', 'serial_number': 'S9', 'mac': 'aa:bb:cc'}"));
+            Assert.Equal(new[] { "EV-S1", "V1", "S9", "aa:bb:cc" }, new[] { d.m_strDeviceDesc, d.m_strDeviceSoftVersion, d.m_strSerialNo, d.m_strMAC });
+            Assert.Null(ParseDeviceInfo(""));
         }
 
         [Fact]

@@ -873,11 +873,11 @@ namespace ParseManage
             return nRet;
         }
 
-        public static void ParseDeviceInfo(string strDeviceInfo)
+        public static DeviceInfo ParseDeviceInfo(string strDeviceInfo)
         {
             if (string.IsNullOrEmpty(strDeviceInfo))
             {
-                return;
+                return null;
             }
 
             DeviceInfo deviceinfo = new DeviceInfo();
@@ -886,6 +886,7 @@ namespace ParseManage
             foreach (string strEach in strSplit)
             {
                 string[] strKeyValue = strEach.Split(':');
+                if (strKeyValue.Length < 2) continue;
                 // Pieces after the first ':' are rejoined, so "mac": "aa:bb:cc" keeps its colons.
                 // A value holding ',' is still cut at the comma.
                 if (strKeyValue.Length > 2)
@@ -902,10 +903,11 @@ namespace ParseManage
                 {
                     strKeyValue[0] = strKeyValue[0].Remove(0, 1);
                 }
-                // The value is the text between the first two quotes after the colon. A matched
-                // key whose value has no quotes makes Substring throw.
+                // The value is the text between the first two quotes after the colon. Without a
+                // closing quote, as when the value was cut at a comma, it runs to the piece's end.
                 int nStartPos = strKeyValue[1].IndexOf("\"", 0);
                 int nEndPos = strKeyValue[1].IndexOf("\"", nStartPos + 1);
+                if (nEndPos == -1) nEndPos = strKeyValue[1].Length;
 
                 switch (strKeyValue[0])
                 {
@@ -927,6 +929,7 @@ namespace ParseManage
                         break;
                 }
             }
+            return deviceinfo;
         }
 
         /// <summary>
@@ -946,6 +949,7 @@ namespace ParseManage
             foreach (string strEach in strSplit)
             {
                 string[] strKeyValue = strEach.Split(':');
+                if (strKeyValue.Length < 2) continue;
                 if (strKeyValue.Length > 2)
                 {
                     for (int i = 2; i < strKeyValue.Length; i++)
@@ -960,6 +964,7 @@ namespace ParseManage
                 }
                 int nStartPos = strKeyValue[1].IndexOf("\"", 0);
                 int nEndPos = strKeyValue[1].IndexOf("\"", nStartPos + 1);
+                if (nEndPos == -1) nEndPos = strKeyValue[1].Length;
 
                 switch (strKeyValue[0])
                 {
@@ -1066,6 +1071,7 @@ namespace ParseManage
             foreach (string strEach in strSplit)
             {
                 string[] strKeyValue = strEach.Split(':');
+                if (strKeyValue.Length < 2) continue;
                 if (strKeyValue.Length > 2)
                 {
                     for (int i = 2; i < strKeyValue.Length; i++)
