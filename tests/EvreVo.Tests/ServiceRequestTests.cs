@@ -84,6 +84,27 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
+        /// A streamed list command that gives way to a newer one is closed, not left open.
+        /// </summary>
+        [Fact]
+        public void ListCommandThatGivesWayIsClosed()
+        {
+            string store = Service.NewFolder();
+            Service.Restart("storpath=" + store, "version=V1.2.3_Build_230415", "latest=V1.2.4_Build_230601");
+            Service.StartThreads();
+            WorkCmd[] cmds = new WorkCmd[2];
+            for (int i = 0; i < 2; i++)
+            {
+                cmds[i] = new WorkCmd { nMethod = ReqType.GET, strParam = RequestManager.MakeUpRateUrl().GetUrl(1), cmdType = CmdType.FILE, actionType = ACTION_TYPE.GET_LIST, actionFrom = ACTION_FROM.FROM_FILELIST };
+                ThreadManager.AddRequest(cmds[i]);
+                Service.WaitFor(() => cmds[i].httpStream != null);
+            }
+            Service.WaitFor(() => cmds[0].httpStream == null);
+            Service.WaitFor(() => cmds[1].httpStream == null);
+            Directory.Delete(store, true);
+        }
+
+        /// <summary>
         /// Issue "Build": every URL that RequestManager builds keeps its action, since the token
         /// before it is never empty.
         /// </summary>

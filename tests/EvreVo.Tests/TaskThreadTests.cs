@@ -97,6 +97,24 @@ namespace EvreVo.Tests
             Assert.Throws<KeyNotFoundException>(() => StartThread(1002));
         }
 
+        // A start right after Dispose or ForceClear ends the earlier run's threads first.
+        [Fact]
+        public void StartEndsTheEarlierRun()
+        {
+            RequestManager.RequestInit();
+            ThreadManager.Start();
+            Thread first = (Thread)Field("m_ManageThread");
+            ThreadManager.Dispose();
+            RequestManager.RequestInit();
+            ThreadManager.Start();
+            Assert.False(first.IsAlive);
+            Thread second = (Thread)Field("m_ManageThread");
+            ThreadManager.ForceClear();
+            ThreadManager.Start();
+            Assert.False(second.IsAlive);
+            Assert.True(((Thread)Field("m_ManageThread")).IsAlive);
+        }
+
         [Fact]
         public void ForceClearDropsTasksAndDisposeClearsServer()
         {

@@ -97,17 +97,21 @@ namespace EvreVo
 			bool mBMainStart = ThreadManager.m_bMainStart;
 			if (!mBMainStart)
 			{
+                // A new run: the threads of an earlier start end even where their stop was cleared,
+                // and its MainThread is done with the thread lists before they are filled again.
+                int nRun = ++ThreadManager.m_nRun;
+                if (ThreadManager.m_ManageThread.IsAlive) ThreadManager.m_ManageThread.Join();
                 ThreadManager.m_threads.Clear();
 				DorderixThread dorderixThread = new DorderixThread();
 				DorderixThread dorderixThread2 = new DorderixThread();
 				DorderixThread dorderixThread3 = new DorderixThread();
 				DorderixThread dorderixThread4 = new DorderixThread();
 				DorderixThread dorderixThread5 = new DorderixThread();
-				dorderixThread.AddTask(new DorderixTask(ThreadManager.Parsethread));
-				dorderixThread2.AddTask(new DorderixTask(ThreadManager.WorkThread));
-				dorderixThread3.AddTask(new DorderixTask(ThreadManager.SysStatusThread));
-				dorderixThread4.AddTask(new DorderixTask(ThreadManager.PingBaiduThread));
-				dorderixThread5.AddTask(new DorderixTask(ThreadManager.WorkServerThread));
+				dorderixThread.AddTask(new DorderixTask(() => ThreadManager.Parsethread(nRun)));
+				dorderixThread2.AddTask(new DorderixTask(() => ThreadManager.WorkThread(nRun)));
+				dorderixThread3.AddTask(new DorderixTask(() => ThreadManager.SysStatusThread(nRun)));
+				dorderixThread4.AddTask(new DorderixTask(() => ThreadManager.PingBaiduThread(nRun)));
+				dorderixThread5.AddTask(new DorderixTask(() => ThreadManager.WorkServerThread(nRun)));
 				dorderixThread.TaskStart();
 				dorderixThread2.TaskStart();
 				dorderixThread3.TaskStart();
@@ -119,7 +123,7 @@ namespace EvreVo
                 ThreadManager.m_threads.Add(2, dorderixThread2);
                 ThreadManager.m_threads.Add(3, dorderixThread3);
                 ThreadManager.m_ManageThread = null;
-                ThreadManager.m_ManageThread = new Thread(new ThreadStart(ThreadManager.MainThread));
+                ThreadManager.m_ManageThread = new Thread(() => ThreadManager.MainThread(nRun));
                 ThreadManager.m_ManageThread.Start();
                 ThreadManager.m_bMainStart = true;
 			}
@@ -226,7 +230,8 @@ namespace EvreVo
 				bool flag = ThreadManager.m_queCmd.Count > 1;
 				if (flag)
 				{
-					for (int i = 0; i < ThreadManager.m_queCmd.Count - 1; i++)
+					int nDiscard = ThreadManager.m_queCmd.Count - 1;
+					for (int i = 0; i < nDiscard; i++)
 					{
 						WorkCmd workCmd = null;
                         ThreadManager.m_queCmd.TryDequeue(out workCmd);
@@ -268,7 +273,7 @@ namespace EvreVo
 				WorkCmd workCmd = null;
                 ThreadManager.m_queRet.TryDequeue(out workCmd);
                 ThreadManager.m_MutexcmdQueRet.ReleaseMutex();
-				result = workCmd;
+				result = workCmd ?? new WorkCmd();
 			}
 			else
 			{
@@ -298,12 +303,12 @@ namespace EvreVo
             ThreadManager.m_ViewTaskThread.TaskStop();
 		}
         /// <summary>
-        /// Runs until m_bThrForceStop is set, then stops and forgets every thread registered in
-        /// m_threads and m_MultiTaskThreads.
+        /// Runs until m_bThrForceStop is set or a later start begins a new run, then stops and
+        /// forgets every thread registered in m_threads and m_MultiTaskThreads.
         /// </summary>
-        public static void MainThread()
+        public static void MainThread(int nRun)
         {
-            while (!ThreadManager.m_bThrForceStop)
+            while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
             {
                 ACCOUNT_STATUS account = DataInfoManager.GetAccountStatus();
                 if (account == ACCOUNT_STATUS.LOGIN)
@@ -330,10 +335,10 @@ namespace EvreVo
                 ThreadManager.m_MultiTaskThreads.Clear();
             }
         }
-		private static void Parsethread()
+		private static void Parsethread(int nRun)
 		{
             ThreadManager.m_bThrForceStop = false;
-            while (!ThreadManager.m_bThrForceStop)
+            while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
                 // m_MutexcmdQueRet covers both m_queRet and m_listCmd for the whole pass.
                 // WorkThread's hand-offs to either one wait until this pass ends.
@@ -391,10 +396,10 @@ namespace EvreVo
 				Thread.Sleep(10);
 			}
 		}
-		private static void WorkThread()
+		private static void WorkThread(int nRun)
 		{
             // Each worker clears m_bThrForceStop on entry, so starting any worker cancels a stop
-            // requested before it.
+            // requested before it. The workers of an earlier start still end, through m_nRun.
             ThreadManager.m_bThrForceStop = false;
             // Waits until an earlier WorkThread has left its loop, so that a restarted instance
             // does not begin draining m_queCmd alongside it.
@@ -403,7 +408,7 @@ namespace EvreVo
 				Thread.Sleep(100);
 			}
             ThreadManager.m_bWorkThreadRunning = true;
-            while (!ThreadManager.m_bThrForceStop)
+            while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
 				bool flag = ThreadManager.m_queCmd.Count > 0;
 				if (flag)
@@ -462,6 +467,7 @@ namespace EvreVo
 										bool flag10 = !(workCmd.actionFrom != ACTION_FROM.FROM_DEFAULT && workCmd.actionFrom != ACTION_FROM.FROM_FILELIST) || workCmd.actionFrom == ACTION_FROM.FORM_PUBLICLIST;
 										if (flag10)
 										{
+                                            node.Value.Dispose();
                                             ThreadManager.m_listCmd.Remove(node.Value);
 											break;
 										}
@@ -543,12 +549,12 @@ namespace EvreVo
 		/// The refresh interval is read once at start and used as milliseconds. Without a MAC the
 		/// MAC is reloaded from the ini every 5 s.
 		/// </summary>
-		private static void SysStatusThread()
+		private static void SysStatusThread(int nRun)
 		{
             ThreadManager.m_bThrForceStop = false;
             int num = DataInfoManager.Getsystimespan();
             int num2 = 0;
-            while (!ThreadManager.m_bThrForceStop)
+            while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
 				AESCode.GetPortFromini();
 				bool flag = !string.IsNullOrEmpty(DataInfoManager.GetMAC());
@@ -588,10 +594,10 @@ namespace EvreVo
 				}
 			}
 		}
-		private static void PingBaiduThread()
+		private static void PingBaiduThread(int nRun)
 		{
             ThreadManager.m_bThrForceStop = false;
-            while (!ThreadManager.m_bThrForceStop)
+            while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
 				// Reachability is checked every 5 s, and only once a MAC is known.
 				bool flag = !string.IsNullOrEmpty(DataInfoManager.GetMAC());
@@ -602,7 +608,7 @@ namespace EvreVo
 				Thread.Sleep(5000);
 			}
 		}
-		private static void WorkServerThread()
+		private static void WorkServerThread(int nRun)
 		{
 			// Server 线程循环//
             ThreadManager.m_bThrForceStop = false;
@@ -612,7 +618,7 @@ namespace EvreVo
 				Thread.Sleep(100);
 			}
             ThreadManager.m_bWorkServerThreadRunning = true;
-            while (!ThreadManager.m_bThrForceStop)
+            while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
 				bool flag = ThreadManager.m_queServerMsgCmd.Count > 0;
 				if (flag)
@@ -677,9 +683,14 @@ namespace EvreVo
         private static int m_nServerPort = 0;
         private static bool m_bThrForceStop = false;
         /// <summary>
+        /// Counts the starts. A thread gets the run of the start that made it, and leaves its loop
+        /// once a later start has begun a new one.
+        /// </summary>
+        private static int m_nRun = 0;
+        /// <summary>
         /// Created unstarted. Start replaces it with a new running thread.
         /// </summary>
-        private static Thread m_ManageThread = new Thread(new ThreadStart(MainThread));
+        private static Thread m_ManageThread = new Thread(() => MainThread(0));
         private static ConcurrentQueue<WorkCmd> m_queCmd = new ConcurrentQueue<WorkCmd>();
         private static ConcurrentQueue<WorkCmd> m_queRet = new ConcurrentQueue<WorkCmd>();
         private static ConcurrentQueue<WorkCmd> m_queServerCmd = new ConcurrentQueue<WorkCmd>();
