@@ -63,15 +63,15 @@ namespace EvreVo
             }
             else
             {
-                // Settings must be loaded before the Log key can be read.
+                // Settings must be loaded before the Log key can be read. Without the key the log
+                // is on.
                 DataInfoManager.DataInit();
                 string Log = DataInfoManager.IniReadValue("Param", "Log");
-                if (Log == "True")
+                //开启日志
+                if (Log == "True" || string.IsNullOrEmpty(Log))
                 {
                     RuntimeLog.Enable(true);
                 }
-                //开启日志
-                RuntimeLog.Enable(true);
                 //获取应用程序当前的工作目录
                 String InitialDirectory = Directory.GetCurrentDirectory();
                 //设置当前目录

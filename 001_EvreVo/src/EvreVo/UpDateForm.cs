@@ -59,10 +59,11 @@ namespace EvreVo
             // top-level form to a control.
             m_UpdatetipForm.TopLevel = false;
             m_UpdatetipForm.FormBorderStyle = FormBorderStyle.None;
+            while (Updatepanel.Controls.Count > 0) Updatepanel.Controls[0].Dispose();
             m_UpdatetipForm.Parent = Updatepanel;
 
             // The panel holds one page at a time. Each AddForm_ method replaces whatever page was
-            // shown before.
+            // shown before, and disposes it above.
             Updatepanel.Controls.Clear();
             Updatepanel.Controls.Add(m_UpdatetipForm);
             m_UpdatetipForm.Size = Updatepanel.Size;
@@ -78,6 +79,7 @@ namespace EvreVo
             m_DownloadtipForm.Dock = DockStyle.Fill;
             m_DownloadtipForm.TopLevel = false;
             m_DownloadtipForm.FormBorderStyle = FormBorderStyle.None;
+            while (Updatepanel.Controls.Count > 0) Updatepanel.Controls[0].Dispose();
             m_DownloadtipForm.Parent = Updatepanel;
 
             Updatepanel.Controls.Clear();
@@ -143,6 +145,7 @@ namespace EvreVo
             m_beformdlForm.Dock = DockStyle.Fill;
             m_beformdlForm.TopLevel = false;
             m_beformdlForm.FormBorderStyle = FormBorderStyle.None;
+            while (Updatepanel.Controls.Count > 0) Updatepanel.Controls[0].Dispose();
             m_beformdlForm.Parent = Updatepanel;
 
             Updatepanel.Controls.Clear();
@@ -292,6 +295,7 @@ namespace EvreVo
             m_FaildForm.Dock = DockStyle.Fill;
             m_FaildForm.TopLevel = false;
             m_FaildForm.FormBorderStyle = FormBorderStyle.None;
+            while (Updatepanel.Controls.Count > 0) Updatepanel.Controls[0].Dispose();
             m_FaildForm.Parent = Updatepanel;
 
             Updatepanel.Controls.Clear();
