@@ -36,12 +36,12 @@ namespace EvreVo
         public static void ClearCmdQueue()
         {
             WorkCmd o = null;
-            while ((ThreadManager.m_queCmd).TryDequeue(out o))
+            while (ThreadManager.m_queCmd.TryDequeue(out o))
             {
 
             }
 
-            while (((ThreadManager.m_queRet).TryDequeue(out o)))
+            while (ThreadManager.m_queRet.TryDequeue(out o))
             {
             }
         }
@@ -94,34 +94,33 @@ namespace EvreVo
 		/// </summary>
 		public static void Start()
 		{
-			bool mBMainStart = ThreadManager.m_bMainStart;
-			if (!mBMainStart)
+			if (!ThreadManager.m_bMainStart)
 			{
                 // A new run: the threads of an earlier start end even where their stop was cleared,
                 // and its MainThread is done with the thread lists before they are filled again.
                 int nRun = ++ThreadManager.m_nRun;
                 if (ThreadManager.m_ManageThread.IsAlive) ThreadManager.m_ManageThread.Join();
                 ThreadManager.m_threads.Clear();
-				DorderixThread dorderixThread = new DorderixThread();
-				DorderixThread dorderixThread2 = new DorderixThread();
-				DorderixThread dorderixThread3 = new DorderixThread();
-				DorderixThread dorderixThread4 = new DorderixThread();
-				DorderixThread dorderixThread5 = new DorderixThread();
-				dorderixThread.AddTask(new DorderixTask(() => ThreadManager.Parsethread(nRun)));
-				dorderixThread2.AddTask(new DorderixTask(() => ThreadManager.WorkThread(nRun)));
-				dorderixThread3.AddTask(new DorderixTask(() => ThreadManager.SysStatusThread(nRun)));
-				dorderixThread4.AddTask(new DorderixTask(() => ThreadManager.PingBaiduThread(nRun)));
-				dorderixThread5.AddTask(new DorderixTask(() => ThreadManager.WorkServerThread(nRun)));
-				dorderixThread.TaskStart();
-				dorderixThread2.TaskStart();
-				dorderixThread3.TaskStart();
-				dorderixThread4.TaskStart();
-				dorderixThread5.TaskStart();
+				DorderixThread parseThread = new DorderixThread();
+				DorderixThread workThread = new DorderixThread();
+				DorderixThread sysStatusThread = new DorderixThread();
+				DorderixThread pingThread = new DorderixThread();
+				DorderixThread workServerThread = new DorderixThread();
+				parseThread.AddTask(new DorderixTask(() => ThreadManager.Parsethread(nRun)));
+				workThread.AddTask(new DorderixTask(() => ThreadManager.WorkThread(nRun)));
+				sysStatusThread.AddTask(new DorderixTask(() => ThreadManager.SysStatusThread(nRun)));
+				pingThread.AddTask(new DorderixTask(() => ThreadManager.PingBaiduThread(nRun)));
+				workServerThread.AddTask(new DorderixTask(() => ThreadManager.WorkServerThread(nRun)));
+				parseThread.TaskStart();
+				workThread.TaskStart();
+				sysStatusThread.TaskStart();
+				pingThread.TaskStart();
+				workServerThread.TaskStart();
                 // Only the parse, work and status threads are registered. The ping and server
-                // threads leave their loops solely through m_bThrForceStop.
-                ThreadManager.m_threads.Add(1, dorderixThread);
-                ThreadManager.m_threads.Add(2, dorderixThread2);
-                ThreadManager.m_threads.Add(3, dorderixThread3);
+                // threads leave their loops through m_bThrForceStop or a later start.
+                ThreadManager.m_threads.Add(1, parseThread);
+                ThreadManager.m_threads.Add(2, workThread);
+                ThreadManager.m_threads.Add(3, sysStatusThread);
                 ThreadManager.m_ManageThread = null;
                 ThreadManager.m_ManageThread = new Thread(() => ThreadManager.MainThread(nRun));
                 ThreadManager.m_ManageThread.Start();
@@ -134,7 +133,6 @@ namespace EvreVo
         /// </summary>
         public static bool AddNewthread(int nThreadID, DorderixTask task)
         {
-            bool flag = true;
             // 查询新的ID
             if (!ThreadManager.m_threads.ContainsKey(nThreadID))
             {
@@ -150,13 +148,11 @@ namespace EvreVo
                     ThreadManager.m_threads[nThreadID].AddTask(task);
                 }
             }
-            return flag;
+            return true;
         }
 		public static bool AddNewTaskToMThread(int nThreadID, DorderixTask task)
 		{
-			bool flag = true;
-			bool flag2 = !ThreadManager.m_MultiTaskThreads.ContainsKey(nThreadID);
-			if (flag2)
+			if (!ThreadManager.m_MultiTaskThreads.ContainsKey(nThreadID))
 			{
 				MultiTaskThread multiTaskThread = new MultiTaskThread();
 				multiTaskThread.AddTask(task);
@@ -164,22 +160,20 @@ namespace EvreVo
 			}
 			else
 			{
-				bool flag3 = ThreadManager.m_MultiTaskThreads[nThreadID].TaskDone();
-				if (flag3)
+				if (ThreadManager.m_MultiTaskThreads[nThreadID].TaskDone())
 				{
                     ThreadManager.m_MultiTaskThreads[nThreadID] = new MultiTaskThread();
                     ThreadManager.m_MultiTaskThreads[nThreadID].AddTask(task);
 				}
 			}
-			return flag;
+			return true;
 		}
 		/// <summary>
 		/// An unknown ID or a thread that is already running is ignored.
 		/// </summary>
 		public static void StartMultiTaskThread(int nThreadID)
 		{
-            bool flag = ThreadManager.m_MultiTaskThreads.ContainsKey(nThreadID) && ThreadManager.m_MultiTaskThreads[nThreadID].TaskIsStop();
-			if (flag)
+			if (ThreadManager.m_MultiTaskThreads.ContainsKey(nThreadID) && ThreadManager.m_MultiTaskThreads[nThreadID].TaskIsStop())
 			{
                 ThreadManager.m_MultiTaskThreads[nThreadID].TaskStart();
 			}
@@ -189,14 +183,12 @@ namespace EvreVo
 		/// </summary>
 		public static bool CloseThread(int nThreadID)
 		{
-			bool flag = false;
-            bool flag2 = ThreadManager.m_threads.ContainsKey(nThreadID);
-			if (flag2)
+			if (ThreadManager.m_threads.ContainsKey(nThreadID))
 			{
                 ThreadManager.m_threads[nThreadID].TaskStop();
                 ThreadManager.m_threads.Remove(nThreadID);
 			}
-			return flag;
+			return false;
 		}
 		public static bool AddServeceRequest(UploadParameterType cmd)
 		{
@@ -213,8 +205,7 @@ namespace EvreVo
 		/// </summary>
 		public static void StartThread(int nID)
 		{
-            bool flag = ThreadManager.m_threads[nID].TaskIsStop();
-			if (flag)
+			if (ThreadManager.m_threads[nID].TaskIsStop())
 			{
                 ThreadManager.m_threads[nID].TaskStart();
 			}
@@ -224,11 +215,9 @@ namespace EvreVo
 			// File-list, public-list and path-item commands dequeue and discard older pending
 			// commands before being added, instead of simply appending. With zero or one command
 			// waiting, nothing is discarded.
-			bool actionFrom = !(cmd.actionFrom != ACTION_FROM.FROM_FILELIST && cmd.actionFrom != ACTION_FROM.FORM_PUBLICLIST);
-			if (actionFrom || cmd.actionFrom == ACTION_FROM.FROM_PATHITEM)
+			if (cmd.actionFrom == ACTION_FROM.FROM_FILELIST || cmd.actionFrom == ACTION_FROM.FORM_PUBLICLIST || cmd.actionFrom == ACTION_FROM.FROM_PATHITEM)
 			{
-				bool flag = ThreadManager.m_queCmd.Count > 1;
-				if (flag)
+				if (ThreadManager.m_queCmd.Count > 1)
 				{
 					int nDiscard = ThreadManager.m_queCmd.Count - 1;
 					for (int i = 0; i < nDiscard; i++)
@@ -255,9 +244,7 @@ namespace EvreVo
 		}
 		public static bool FileUpLoadRequest(int nTaskID, DorderixTask task)
 		{
-			bool flag = false;
-            flag = ThreadManager.AddNewthread(nTaskID, task);
-			return flag;
+			return ThreadManager.AddNewthread(nTaskID, task);
 		}
 		/// <summary>
 		/// An empty queue yields a new WorkCmd rather than null. Parsethread drains the same queue,
@@ -265,9 +252,8 @@ namespace EvreVo
 		/// </summary>
 		public static WorkCmd GetRequestRest()
 		{
-			bool flag = ThreadManager.m_queRet.Count > 0;
 			WorkCmd result;
-			if (flag)
+			if (ThreadManager.m_queRet.Count > 0)
 			{
                 ThreadManager.m_MutexcmdQueRet.WaitOne();
 				WorkCmd workCmd = null;
@@ -352,22 +338,19 @@ namespace EvreVo
                 LinkedListNode<WorkCmd> node = ThreadManager.m_listCmd.First;
 				while (node != null)
 				{
-					bool flag = node.Value.IsActive();
-					if (flag)
+					if (node.Value.IsActive())
 					{
 						string text = WebRequestAPP.HttpUtility.ReadStream(node.Value.httpStream, 256);
 						// Any empty read ends the command. Both the ParseComplete branch and the
 						// fallback below dispose and remove it.
-						bool flag2 = string.IsNullOrEmpty(text) && node.Value.ParseComplete();
-						if (flag2)
+						if (string.IsNullOrEmpty(text) && node.Value.ParseComplete())
 						{
 							node.Value.Dispose();
                             ThreadManager.m_listCmd.Remove(node.Value);
 						}
 						else
 						{
-							bool flag3 = !string.IsNullOrEmpty(text);
-							if (flag3)
+							if (!string.IsNullOrEmpty(text))
 							{
 								// Chunks accumulate in strRet, and ParseHttpBody receives the
 								// whole accumulated text after each new chunk.
@@ -376,8 +359,7 @@ namespace EvreVo
 							}
 							else
 							{
-								bool flag4 = string.IsNullOrEmpty(text);
-								if (flag4)
+								if (string.IsNullOrEmpty(text))
 								{
 									node.Value.Dispose();
                                     ThreadManager.m_listCmd.Remove(node.Value);
@@ -410,8 +392,7 @@ namespace EvreVo
             ThreadManager.m_bWorkThreadRunning = true;
             while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
-				bool flag = ThreadManager.m_queCmd.Count > 0;
-				if (flag)
+				if (ThreadManager.m_queCmd.Count > 0)
 				{
                     ThreadManager.m_MutexcmdQue.WaitOne();
 					WorkCmd workCmd = null; // 一个请求任务
@@ -419,11 +400,9 @@ namespace EvreVo
                     ThreadManager.m_MutexcmdQue.ReleaseMutex();
 					// GET_LIST replies are opened as streams and read piecemeal by Parsethread.
 					// Every other type is read whole into strRet and handed over through m_queRet.
-					bool flag4 = workCmd != null && workCmd.actionType == ACTION_TYPE.GET_LIST;
-					if (flag4)
+					if (workCmd != null && workCmd.actionType == ACTION_TYPE.GET_LIST)
 					{
-						bool flag5 = workCmd.nMethod == ReqType.POST;
-						if (flag5)
+						if (workCmd.nMethod == ReqType.POST)
 						{
 							try
 							{
@@ -449,23 +428,19 @@ namespace EvreVo
 						// Parsethread. Otherwise the stream is closed and the command is re-queued
 						// for another attempt. Parsethread disposes a listed command whose
 						// IsActive is false on its next pass.
-						bool flag6 = workCmd.IsActive() || workCmd.nRetry >= 5;
-						if (flag6)
+						if (workCmd.IsActive() || workCmd.nRetry >= 5)
 						{
                             ThreadManager.m_MutexcmdQueRet.WaitOne();
-							bool flag7 = ThreadManager.m_listCmd.Count > 0;
-							if (flag7)
+							if (ThreadManager.m_listCmd.Count > 0)
 							{
                                 for (LinkedListNode<WorkCmd> node = ThreadManager.m_listCmd.First; node != null; node = node.Next)
 								{
                                     // Default, file-list and public-list commands evict one
                                     // earlier entry of those kinds before being appended. The
                                     // break limits this to a single removal.
-                                    bool flag9 = !(node.Value.actionFrom != ACTION_FROM.FROM_DEFAULT && node.Value.actionFrom != ACTION_FROM.FROM_FILELIST) || node.Value.actionFrom == ACTION_FROM.FORM_PUBLICLIST;
-									if (flag9)
+									if (node.Value.actionFrom == ACTION_FROM.FROM_DEFAULT || node.Value.actionFrom == ACTION_FROM.FROM_FILELIST || node.Value.actionFrom == ACTION_FROM.FORM_PUBLICLIST)
 									{
-										bool flag10 = !(workCmd.actionFrom != ACTION_FROM.FROM_DEFAULT && workCmd.actionFrom != ACTION_FROM.FROM_FILELIST) || workCmd.actionFrom == ACTION_FROM.FORM_PUBLICLIST;
-										if (flag10)
+										if (workCmd.actionFrom == ACTION_FROM.FROM_DEFAULT || workCmd.actionFrom == ACTION_FROM.FROM_FILELIST || workCmd.actionFrom == ACTION_FROM.FORM_PUBLICLIST)
 										{
                                             node.Value.Dispose();
                                             ThreadManager.m_listCmd.Remove(node.Value);
@@ -480,8 +455,7 @@ namespace EvreVo
 						else
 						{
                             ThreadManager.m_MutexcmdQue.WaitOne();
-							bool flag8 = workCmd.httpStream != null;
-							if (flag8)
+							if (workCmd.httpStream != null)
 							{
 								workCmd.httpStream.Close();
 							}
@@ -493,8 +467,7 @@ namespace EvreVo
 					}
 					else if (workCmd != null)
 					{
-						bool flag11 = workCmd.nMethod == ReqType.POST;
-						if (flag11)
+						if (workCmd.nMethod == ReqType.POST)
 						{
 							try
 							{
@@ -519,8 +492,7 @@ namespace EvreVo
 						// A null reply is re-queued only while nRetry is below 3. After that the
 						// command goes to m_queRet with strRet still null, so parsing must handle
 						// a null body.
-						bool flag12 = workCmd.strRet == null && workCmd.nRetry < 3;
-						if (flag12)
+						if (workCmd.strRet == null && workCmd.nRetry < 3)
 						{
                             ThreadManager.m_MutexcmdQue.WaitOne();
                             ThreadManager.m_queCmd.Enqueue(workCmd);
@@ -552,38 +524,34 @@ namespace EvreVo
 		private static void SysStatusThread(int nRun)
 		{
             ThreadManager.m_bThrForceStop = false;
-            int num = DataInfoManager.Getsystimespan();
-            int num2 = 0;
+            int nTimeSpan = DataInfoManager.Getsystimespan();
+            int nVersionWait = 0;
             while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
 				AESCode.GetPortFromini();
-				bool flag = !string.IsNullOrEmpty(DataInfoManager.GetMAC());
-				if (flag)
+				if (!string.IsNullOrEmpty(DataInfoManager.GetMAC()))
 				{
 					WebRequestAPP.HttpUtility.GetSysStatus();
 					// The QR description and storage path are fetched only while registering or
 					// after binding finishes.
-					bool flag2 = DataInfoManager.m_Regstatus == SYSSTATUS_CODE.OPERATION_REG || DataInfoManager.m_Regstatus == SYSSTATUS_CODE.OPERATION_FINISHBIND;
-					if (flag2)
+					if (DataInfoManager.m_Regstatus == SYSSTATUS_CODE.OPERATION_REG || DataInfoManager.m_Regstatus == SYSSTATUS_CODE.OPERATION_FINISHBIND)
 					{
 						WebRequestAPP.HttpUtility.GetQRCodeDesc();
 						RequestManager.Getstorpath();
 					}
-					bool flag3 = DataInfoManager.m_NewversionInfo == null && num2 < 10;
-					if (flag3)
+					if (DataInfoManager.m_NewversionInfo == null && nVersionWait < 10)
 					{
-						num2++;
+						nVersionWait++;
 					}
 					// Polls every 100 ms until a QR code exists, then slows to the configured
 					// interval.
-					bool flag4 = DataInfoManager.GetQRcode() == null;
-					if (flag4)
+					if (DataInfoManager.GetQRcode() == null)
 					{
 						Thread.Sleep(100);
 					}
 					else
 					{
-						Thread.Sleep(num);
+						Thread.Sleep(nTimeSpan);
 					}
 				}
 				else
@@ -600,8 +568,7 @@ namespace EvreVo
             while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
 				// Reachability is checked every 5 s, and only once a MAC is known.
-				bool flag = !string.IsNullOrEmpty(DataInfoManager.GetMAC());
-				if (flag)
+				if (!string.IsNullOrEmpty(DataInfoManager.GetMAC()))
 				{
                     DataInfoManager.netstatus = WebRequestAPP.HttpUtility.GetNetstatus();
 				}
@@ -620,8 +587,7 @@ namespace EvreVo
             ThreadManager.m_bWorkServerThreadRunning = true;
             while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
-				bool flag = ThreadManager.m_queServerMsgCmd.Count > 0;
-				if (flag)
+				if (ThreadManager.m_queServerMsgCmd.Count > 0)
 				{
                     ThreadManager.m_MutexServercmdQue.WaitOne();
 					UploadParameterType uploadParameterType = null;
@@ -645,8 +611,7 @@ namespace EvreVo
                         }
                         // A command with no post parameters is never sent. Its text stays empty
                         // rather than null, so it is neither retried nor parsed.
-                        bool flag12 = text == null && uploadParameterType.nRetry < 3;
-                        if (flag12)
+                        if (text == null && uploadParameterType.nRetry < 3)
                         {
                             ThreadManager.m_MutexServercmdQue.WaitOne();
                             ThreadManager.m_queServerMsgCmd.Enqueue(uploadParameterType);
@@ -660,7 +625,7 @@ namespace EvreVo
                             // retries is dropped here.
                             if (!string.IsNullOrEmpty(text))
                             {
-                                SERVER_ERR_CODE sERVER_ERR_CODE = ParseManage.ParseManager.ParseServerinfo(text);
+                                ParseManage.ParseManager.ParseServerinfo(text);
                                 if (uploadParameterType.PostParameters.ContainsKey("logType"))
                                 {
                                     if (uploadParameterType.PostParameters["logType"] == "feedback")
