@@ -47,10 +47,7 @@ namespace EvreVo
             WorkCmd cmd = new WorkCmd();
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             // The token is fetched each time a URL is built, so a token change applies from the
             // next request on.
@@ -75,10 +72,7 @@ namespace EvreVo
             WorkCmd cmd = new WorkCmd();
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "get_sys_info");
@@ -99,10 +93,7 @@ namespace EvreVo
             WorkCmd cmd = new WorkCmd();
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "get_update_version_desc");
@@ -123,10 +114,7 @@ namespace EvreVo
             WorkCmd cmd = new WorkCmd();
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "exit_server");
@@ -146,10 +134,7 @@ namespace EvreVo
             WorkCmd cmd = new WorkCmd();
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "dl_new_firmver");
@@ -174,10 +159,7 @@ namespace EvreVo
             WorkCmd cmd = new WorkCmd();
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("path", Path);
@@ -204,10 +186,7 @@ namespace EvreVo
             WorkCmd cmd = new WorkCmd();
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("psrc", SoucePath);
@@ -230,10 +209,7 @@ namespace EvreVo
             WorkCmd cmd = new WorkCmd();
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "get_native_storpath");
@@ -256,9 +232,7 @@ namespace EvreVo
         public static STR_URL MakeGetSysInfoUrl()
         {
             STR_URL urlHead = new STR_URL();
-            PARAMS urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "get_sys_info");
@@ -268,10 +242,7 @@ namespace EvreVo
         {
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "exit_server");
@@ -284,10 +255,7 @@ namespace EvreVo
         {
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "restart_server");
@@ -298,10 +266,7 @@ namespace EvreVo
         {
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("path", path);
@@ -312,10 +277,7 @@ namespace EvreVo
         {
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("psrc", sourcepath);
@@ -331,10 +293,7 @@ namespace EvreVo
         {
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "set_remote_state");
@@ -352,10 +311,7 @@ namespace EvreVo
         {
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "get_remote_state");
@@ -365,10 +321,7 @@ namespace EvreVo
         {
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "get_inet_state");
@@ -377,9 +330,7 @@ namespace EvreVo
         public static STR_URL MakeGetSysStatusUrl()
         {
             STR_URL urlHead = new STR_URL();
-            PARAMS urlparams = new PARAMS();
             urlHead.Clear();
-            urlparams.Clear();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "get_sys_status");
@@ -393,8 +344,6 @@ namespace EvreVo
         {
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "dl_new_firmver");
@@ -407,8 +356,6 @@ namespace EvreVo
         {
             STR_URL urlHead;
             urlHead = new STR_URL();
-            PARAMS urlparams;
-            urlparams = new PARAMS();
             urlHead.strFile = "native";
             urlHead.urlparams.AddParam("access_token", DataInfoManager.GetMD5Code());
             urlHead.urlparams.AddParam("action", "get_update_version_desc");
@@ -444,8 +391,7 @@ namespace EvreVo
             uploadmsg.seterrorcode(errcod);
             uploadmsg.seterrmsg(errmsg);
             uploadmsg.MakeMD5Code();
-            UploadParameterType parameter = new UploadParameterType();
-            parameter = uploadmsg.GetuploadParam();
+            UploadParameterType parameter = uploadmsg.GetuploadParam();
             // A file is attached only when both a non-empty path and a stream are given. Otherwise
             // the report is still sent, without a file and without any error.
             if(!string.IsNullOrEmpty(filepath)&&filestream!=null)
