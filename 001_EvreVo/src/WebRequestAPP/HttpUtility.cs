@@ -210,11 +210,6 @@ namespace WebRequestAPP
             UrlCheck(ref strUrl, bHttps);
 
             ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CheckValidationResult);
-            ServicePointManager.ServerCertificateValidationCallback = delegate(
-           object obj, X509Certificate certificate, X509Chain chain, SslPolicyErrors errors)
-            {
-                return CheckValidationResult(obj, certificate, chain, errors);
-            };
 
             request = WebRequest.Create(strUrl) as HttpWebRequest;
 
@@ -543,8 +538,6 @@ namespace WebRequestAPP
        
         public static void GetQRCodeDesc()
         {
-            bool bRetSts = true;
-
             STR_URL url = RequestManager.MakeGetSysInfoUrl();
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             RequestMaker(ref m_httpRequest, url.GetUrl(1), true);
@@ -552,9 +545,9 @@ namespace WebRequestAPP
             m_httpRequest.AllowWriteStreamBuffering = false;
             m_httpRequest.Timeout = 5000;
 
-            long tS_PNG_STA = Environment.TickCount;
+            long nStartTick = Environment.TickCount;
             string result = HttpRequest(m_httpRequest);
-            long tS_PNG_END = Environment.TickCount;
+            long nEndTick = Environment.TickCount;
 
 
             if (result != null)
@@ -570,7 +563,7 @@ namespace WebRequestAPP
             }
 
 
-            if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+            if (result != null) m_nHttpDelayMs = nEndTick - nStartTick;
             RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
             m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -580,8 +573,6 @@ namespace WebRequestAPP
         {
             bool bRetSts = false;
 
-            bool bRetPORTSts = true;
-
             STR_URL url = RequestManager.MakeExitServerUrl();
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             RequestMaker(ref m_httpRequest, url.GetUrl(1), true);
@@ -589,9 +580,9 @@ namespace WebRequestAPP
             m_httpRequest.AllowWriteStreamBuffering = false;
             m_httpRequest.Timeout = 3000;
 
-            long tS_PNG_STA = Environment.TickCount;
+            long nStartTick = Environment.TickCount;
             string result = HttpRequest(m_httpRequest);
-            long tS_PNG_END = Environment.TickCount;
+            long nEndTick = Environment.TickCount;
 
             if (result != null)
             {
@@ -611,7 +602,7 @@ namespace WebRequestAPP
             }
 
 
-            if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+            if (result != null) m_nHttpDelayMs = nEndTick - nStartTick;
             RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
             m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -622,8 +613,6 @@ namespace WebRequestAPP
         {
             bool bRetSts = false;
 
-            bool bRetPORTSts = true;
-
             STR_URL url = RequestManager.MakerebootServerUrl();
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             RequestMaker(ref m_httpRequest, url.GetUrl(1), true);
@@ -631,9 +620,9 @@ namespace WebRequestAPP
             m_httpRequest.AllowWriteStreamBuffering = false;
             m_httpRequest.Timeout = 3000;
 
-            long tS_PNG_STA = Environment.TickCount;
+            long nStartTick = Environment.TickCount;
             string result = HttpRequest(m_httpRequest);
-            long tS_PNG_END = Environment.TickCount;
+            long nEndTick = Environment.TickCount;
 
             if (result != null)
             {
@@ -653,7 +642,7 @@ namespace WebRequestAPP
             }
 
 
-            if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+            if (result != null) m_nHttpDelayMs = nEndTick - nStartTick;
             RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
             m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -672,9 +661,9 @@ namespace WebRequestAPP
             m_httpRequest.Timeout = 5000;
 
 
-            long tS_PNG_STA = Environment.TickCount;
+            long nStartTick = Environment.TickCount;
             string result = HttpRequest(m_httpRequest);
-            long tS_PNG_END = Environment.TickCount;
+            long nEndTick = Environment.TickCount;
 
             if (result != null)
             {
@@ -700,7 +689,7 @@ namespace WebRequestAPP
             }
 
 
-            if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+            if (result != null) m_nHttpDelayMs = nEndTick - nStartTick;
             RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
             m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -713,7 +702,7 @@ namespace WebRequestAPP
 
         public static Versioninfo GetNewVersion()
         {
-            Versioninfo m_newVersion = null;
+            Versioninfo newVersion = null;
             try
             {
                 STR_URL url = RequestManager.MakeGetNewInfo();
@@ -724,15 +713,15 @@ namespace WebRequestAPP
                 m_httpRequest.Timeout = 3000;
 
 
-                long tS_PNG_STA = Environment.TickCount;
+                long nStartTick = Environment.TickCount;
                 string result = HttpRequest(m_httpRequest);
-                long tS_PNG_END = Environment.TickCount;
+                long nEndTick = Environment.TickCount;
 
                 if (result != null)
                 {
                     RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "### QRCode ParseException : " + result);
 
-                    m_newVersion = ParseManager.ParseNewVersionInfo(result);
+                    newVersion = ParseManager.ParseNewVersionInfo(result);
                 }
                 else
                 {
@@ -742,7 +731,7 @@ namespace WebRequestAPP
                 }
 
 
-                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = nEndTick - nStartTick;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -751,7 +740,7 @@ namespace WebRequestAPP
             {
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Exception, e.ToString());
             }
-            return m_newVersion;
+            return newVersion;
         }
 
         public static bool SetStorPath(string path)
@@ -767,9 +756,9 @@ namespace WebRequestAPP
                 m_httpRequest.AllowWriteStreamBuffering = false;
                 m_httpRequest.Timeout = 3000;
 
-                long tS_PNG_STA = Environment.TickCount;
+                long nStartTick = Environment.TickCount;
                 string result = HttpRequest(m_httpRequest);
-                long tS_PNG_END = Environment.TickCount;
+                long nEndTick = Environment.TickCount;
 
                 if (result != null)
                 {
@@ -788,7 +777,7 @@ namespace WebRequestAPP
                 }
 
 
-                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = nEndTick - nStartTick;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -813,9 +802,9 @@ namespace WebRequestAPP
                 m_httpRequest.AllowWriteStreamBuffering = false;
                 m_httpRequest.Timeout = 3000;
 
-                long tS_PNG_STA = Environment.TickCount;
+                long nStartTick = Environment.TickCount;
                 string result = HttpRequest(m_httpRequest);
-                long tS_PNG_END = Environment.TickCount;
+                long nEndTick = Environment.TickCount;
 
                 if (result != null)
                 {
@@ -834,7 +823,7 @@ namespace WebRequestAPP
                 }
 
 
-                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = nEndTick - nStartTick;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -859,9 +848,9 @@ namespace WebRequestAPP
                 m_httpRequest.AllowWriteStreamBuffering = false;
                 m_httpRequest.Timeout = 7000;
 
-                long tS_PNG_STA = Environment.TickCount;
+                long nStartTick = Environment.TickCount;
                 string result = HttpRequest(m_httpRequest);
-                long tS_PNG_END = Environment.TickCount;
+                long nEndTick = Environment.TickCount;
 
                 if (result != null)
                 {
@@ -878,7 +867,7 @@ namespace WebRequestAPP
                 }
 
 
-                m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                m_nHttpDelayMs = nEndTick - nStartTick;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -904,9 +893,9 @@ namespace WebRequestAPP
                 m_httpRequest.AllowWriteStreamBuffering = false;
                 m_httpRequest.Timeout = 5000;
 
-                long tS_PNG_STA = Environment.TickCount;
+                long nStartTick = Environment.TickCount;
                 string result = HttpRequest(m_httpRequest);
-                long tS_PNG_END = Environment.TickCount;
+                long nEndTick = Environment.TickCount;
 
                 if (result != null)
                 {
@@ -936,7 +925,7 @@ namespace WebRequestAPP
                 }
 
 
-                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = nEndTick - nStartTick;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
@@ -961,9 +950,9 @@ namespace WebRequestAPP
                 m_httpRequest.AllowWriteStreamBuffering = false;
                 m_httpRequest.Timeout = 3000;
 
-                long tS_PNG_STA = Environment.TickCount;
+                long nStartTick = Environment.TickCount;
                 string result = HttpRequest(m_httpRequest);
-                long tS_PNG_END = Environment.TickCount;
+                long nEndTick = Environment.TickCount;
 
                 if (result != null)
                 {
@@ -989,7 +978,7 @@ namespace WebRequestAPP
                 }
 
 
-                if (result != null) m_nHttpDelayMs = tS_PNG_END - tS_PNG_STA;
+                if (result != null) m_nHttpDelayMs = nEndTick - nStartTick;
                 RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "Http Delay : " + m_nHttpDelayMs + "ms");
 
                 m_nLastHttpTick = Int64.Parse(WinApi.GetTimeStamp());
