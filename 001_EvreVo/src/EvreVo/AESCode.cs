@@ -73,7 +73,6 @@ namespace EvreVo
                 {
                     byte[] btmp = new byte[padsize];
                     Array.Copy(buffer, btmp, padsize);
-                    string strbase64 = Convert.ToBase64String(btmp);
                     string str = AESCode.Decrypt(btmp, AESCode.Key);
                     RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "转译后的设备ini文件信息：" + str, false, "business");
                     if (string.IsNullOrEmpty(str))
@@ -150,7 +149,6 @@ namespace EvreVo
                 {
                     byte[] btmp = new byte[padsize];
                     Array.Copy(buffer, btmp, padsize);
-                    string strbase64 = Convert.ToBase64String(btmp);
                     string str = AESCode.Decrypt(btmp, AESCode.Key);
                     RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "转译后的设备ini文件信息：" + str, false, "business");
                     if (string.IsNullOrEmpty(str))
@@ -208,9 +206,9 @@ namespace EvreVo
                 fs.Close();
                 if (readbels > 0 && readbels < 1048)
                 {
-                    byte[] qHeartRate = new byte[readbels + 1];
-                    Array.Copy(buffer, qHeartRate, readbels);
-                    string strFileContent = System.Text.Encoding.Default.GetString(qHeartRate);
+                    byte[] fileBytes = new byte[readbels + 1];
+                    Array.Copy(buffer, fileBytes, readbels);
+                    string strFileContent = System.Text.Encoding.Default.GetString(fileBytes);
                     if (!string.IsNullOrEmpty(strFileContent))
                     {
                         RuntimeLog.WriteLine(RuntimeLog.LogType.Normal, "获取端口号：" + strFileContent, false, "business");

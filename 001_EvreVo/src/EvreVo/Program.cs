@@ -87,7 +87,6 @@ namespace EvreVo
                 {
                     mac1 = wiremac;
                 }
-                string ip = WinApi.GetonelineIP();
 
                 // The IP is looked up from whichever MAC was chosen above.
                 DataInfoManager.IP = WinApi.GetMacsByNetworkInterface(mac1);
@@ -110,10 +109,9 @@ namespace EvreVo
                 }
                 #endregion
 
-                MainForm login = new MainForm();
-                login.StartPosition = FormStartPosition.CenterScreen;
-                bool isRight = login.Visible;
-                Application.Run(login);
+                MainForm mainForm = new MainForm();
+                mainForm.StartPosition = FormStartPosition.CenterScreen;
+                Application.Run(mainForm);
                 return;
             }
 

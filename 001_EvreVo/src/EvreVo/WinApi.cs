@@ -38,22 +38,6 @@ namespace EvreVo
         }
 
         /// <summary>
-        /// IPv4 address of the first adapter that is up and not the loopback, "" when none.
-        /// </summary>
-        public static string GetonelineIP()
-        {
-            foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
-            {
-                if (adapter.NetworkInterfaceType != NetworkInterfaceType.Loopback && adapter.OperationalStatus == OperationalStatus.Up)
-                {
-                    string ip = GetIPv4(adapter);
-                    if (ip != "") return ip;
-                }
-            }
-            return "";
-        }
-
-        /// <summary>
         /// IPv4 address of the adapter with this MAC, "" when none.
         /// </summary>
         public static string GetMacsByNetworkInterface(string mac)
