@@ -279,14 +279,12 @@ namespace ParseManage
                     {
                         if (!string.IsNullOrEmpty(cmd.strRet))
                         {
-                            int nErr = 0;
                         }
                     }
                     else if (ACTION_TYPE.EXIT_SERVER == cmd.actionType)
                     {
                         if (!string.IsNullOrEmpty(cmd.strRet))
                         {
-                            int nErr = 0;
                         }
                     }
                     break;
@@ -436,7 +434,6 @@ namespace ParseManage
                         {
                             cmd.errType = (ERR_CODE)ParseCodeInfo(cmd);
                         }
-                        string strDelPath = ParseGetHttpUrlParam(cmd.strParam, "path");
                         MSG msg2 = new MSG();
                         msg2.cmdType = cmd.cmdType;
                         msg2.paramType = cmd.paramType;
@@ -606,9 +603,6 @@ namespace ParseManage
                 {
                     return nErrCode;
                 }
-                string strUserID = ParseKeyValue("user_id", strRet, false);
-                string user_role = ParseKeyValue("role", strRet, true);
-                
                 strRet = strRet.Replace("\"", "");
                 strRet = strRet.Replace("{", "");
                 strRet = strRet.Replace("}", "");
@@ -1118,7 +1112,6 @@ namespace ParseManage
                 return nRet;
             }
             string strErrCode = ParseKeyValue("code", info, false);
-            string strErrmsg = ParseKeyValue("msg", info, true);
             if(!string.IsNullOrEmpty(strErrCode))
                 nRet = (SERVER_ERR_CODE)int.Parse(strErrCode);
             return nRet;
@@ -1151,7 +1144,6 @@ namespace ParseManage
         {
            
             bool bRet = false;
-            int nPos = 0;
 
             if (string.IsNullOrEmpty(strInfo))
                 return bRet;
@@ -1167,7 +1159,6 @@ namespace ParseManage
                 {
                     string subsub = strInfo.Substring(startpos + 1, endpos - startpos - 1);
 
-                    int folderCounts = Regex.Matches(subsub, "{\"disk_path\":").Count;
                     // The piece before the first key has no '}' and is dropped. Each later piece
                     // is cut at its last '}', and the key is put back in front.
                     string[] currentFolderSplit = Regex.Split(subsub, "\"disk_path\":", RegexOptions.IgnoreCase);
