@@ -112,9 +112,7 @@ namespace StartFamily
             StringBuilder temp = new StringBuilder(500);
             // Values longer than the 500-character buffer come back cut short.
             GetPrivateProfileString("BackupTime", strDesc, "", temp, 500, strPath);
-            string result = temp.ToString();
-
-            return result;
+            return temp.ToString();
         }
 
         /// <summary>
@@ -133,8 +131,6 @@ namespace StartFamily
 
             // The file that GetConfig reads.
             string strPath = DataInfoManager.m_strDataDirectory + "\\PCConfig.INI";
-            // This buffer is never read.
-            StringBuilder temp = new StringBuilder(500);
             // If the file or key does not exist yet, the profile API creates it; the success
             // result is ignored.
             WritePrivateProfileString("BackupTime", strDesc, BackupTime, strPath);
@@ -168,7 +164,7 @@ namespace StartFamily
             StringBuilder temp = new StringBuilder(500);
             // The returned character count is ignored, so an empty value cannot be told apart from
             // a missing key.
-            int i = DataInfoManager.GetPrivateProfileString(Section, Key, "", temp, 500, path);
+            DataInfoManager.GetPrivateProfileString(Section, Key, "", temp, 500, path);
             return temp.ToString();
         }
 
@@ -185,7 +181,7 @@ namespace StartFamily
             // "C:\a\Config.INI".
             path += "\\Config.INI";
             StringBuilder temp = new StringBuilder(500);
-            int i = DataInfoManager.GetPrivateProfileString(Section, Key, "", temp, 500, path);
+            DataInfoManager.GetPrivateProfileString(Section, Key, "", temp, 500, path);
             return temp.ToString();
         }
 

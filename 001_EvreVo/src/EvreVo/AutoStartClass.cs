@@ -104,7 +104,6 @@ namespace EvreVo
                 fpath = appfilepath;
                 if (System.IO.File.Exists(soursePath))
                 {
-                    System.IO.FileInfo fileInfoStart = new System.IO.FileInfo(@soursePath); //可执行程序
                     if (!System.IO.Directory.Exists(appfilepath))
                     {
                         System.IO.Directory.CreateDirectory(appfilepath);
@@ -229,10 +228,8 @@ namespace EvreVo
                 shortcut.Save();
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error = ex.Message;
-                error = "";
                 return false;
             }
         }
