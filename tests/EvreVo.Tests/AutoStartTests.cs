@@ -12,7 +12,7 @@ namespace EvreVo.Tests
     public class AutoStartTests
     {
         /// <summary>
-        /// Job 6: autostart copies the launcher to Documents\EvreVo and writes its startpath; the
+        /// Autostart copies the launcher to Documents\EvreVo and writes its startpath; the
         /// shortcut helpers make, find and read shortcuts; the Run key is set and removed.
         /// </summary>
         [Fact]
@@ -55,7 +55,7 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
-        /// Job 7: StartFamily.exe starts the program named by its PCConfig.INI after writing
+        /// StartFamily.exe starts the program named by its PCConfig.INI after writing
         /// startmini=True, which the main window then reads to start minimized; no program, nothing.
         /// </summary>
         [Fact]

@@ -10,7 +10,7 @@ namespace EvreVo.Tests
     public class ClientStartTests
     {
         /// <summary>
-        /// Job 1: Program.Main starts the service, the main window and the request threads, writes
+        /// Program.Main starts the service, the main window and the request threads, writes
         /// the log, and on closing stops the threads and the service.
         /// </summary>
         [Fact]

@@ -8,7 +8,7 @@ namespace EvreVo.Tests
     public class ErrorReportTests
     {
         /// <summary>
-        /// Job 8: error reports reach the log endpoint through WorkServerThread, with and
+        /// Error reports reach the log endpoint through WorkServerThread, with and
         /// without a file; one that gets no reply is tried three more times, then dropped.
         /// </summary>
         [Fact]

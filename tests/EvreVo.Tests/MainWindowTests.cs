@@ -7,7 +7,7 @@ namespace EvreVo.Tests
     public class MainWindowTests
     {
         /// <summary>
-        /// Job 2: registration status, version, storage path and network state come from the
+        /// Registration status, version, storage path and network state come from the
         /// service and show in the main window.
         /// </summary>
         [Fact]
@@ -29,7 +29,7 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
-        /// Job 5: the remote-access checkbox shows the service's state and sets it.
+        /// The remote-access checkbox shows the service's state and sets it.
         /// </summary>
         [Fact]
         public void RemoteAccessCheckboxSetsTheServiceState()

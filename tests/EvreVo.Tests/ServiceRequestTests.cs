@@ -10,7 +10,7 @@ namespace EvreVo.Tests
     public class ServiceRequestTests
     {
         /// <summary>
-        /// Job 4: the first storage path is set, then changed with its content moved; the client
+        /// The first storage path is set, then changed with its content moved; the client
         /// restarts the service on 3000 and 3002 and reads the path back.
         /// </summary>
         [Fact]
@@ -52,7 +52,7 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
-        /// Job 9: every queued request is sent by WorkThread and its reply handled by ParseHttpBody.
+        /// Every queued request is sent by WorkThread and its reply handled by ParseHttpBody.
         /// </summary>
         [Fact]
         public void QueuedRequestsReachTheService()
@@ -105,7 +105,7 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
-        /// Issue "Build": every URL that RequestManager builds keeps its action, since the token
+        /// Every URL that RequestManager builds keeps its action, since the token
         /// before it is never empty.
         /// </summary>
         [Fact]
@@ -124,7 +124,7 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
-        /// Job 10: each of HttpUtility's direct requests reaches the service and brings its reply
+        /// Each of HttpUtility's direct requests reaches the service and brings its reply
         /// back where the code puts it.
         /// </summary>
         [Fact]

@@ -13,7 +13,7 @@ namespace EvreVo.Tests
         private const string New = "V1.2.4_Build_230601";
 
         /// <summary>
-        /// Job 3: check from the main window, download with the percent moving, success back to
+        /// Check from the main window, download with the percent moving, success back to
         /// the tip page, update: the service restarts onto the new version and the window shows it.
         /// </summary>
         [Fact]
@@ -47,7 +47,7 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
-        /// Job 3: no newer version opens the tip page; one already downloaded is offered for update.
+        /// No newer version opens the tip page; one already downloaded is offered for update.
         /// </summary>
         [Fact]
         public void UpToDateOrDownloadedOpensTheTipPage()
@@ -79,7 +79,7 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
-        /// Job 3: each failure reason gets its page, and "try again" downloads anew.
+        /// Each failure reason gets its page, and "try again" downloads anew.
         /// </summary>
         [Fact]
         public void FailuresShowTheirReasonAndTryAgain()
@@ -117,7 +117,7 @@ namespace EvreVo.Tests
         }
 
         /// <summary>
-        /// Job 3: closing during a download asks first; cancelling keeps the window.
+        /// Closing during a download asks first; cancelling keeps the window.
         /// </summary>
         [Fact]
         public void ClosingDuringDownloadAsksFirst()
