@@ -525,7 +525,6 @@ namespace EvreVo
 		{
             ThreadManager.m_bThrForceStop = false;
             int nTimeSpan = DataInfoManager.Getsystimespan();
-            int nVersionWait = 0;
             while (!ThreadManager.m_bThrForceStop && nRun == ThreadManager.m_nRun)
 			{
 				AESCode.GetPortFromini();
@@ -538,10 +537,6 @@ namespace EvreVo
 					{
 						WebRequestAPP.HttpUtility.GetQRCodeDesc();
 						RequestManager.Getstorpath();
-					}
-					if (DataInfoManager.m_NewversionInfo == null && nVersionWait < 10)
-					{
-						nVersionWait++;
 					}
 					// Polls every 100 ms until a QR code exists, then slows to the configured
 					// interval.
