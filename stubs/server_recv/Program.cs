@@ -215,7 +215,9 @@ static class Program
                 return;
             case "exit_server":
                 Reply(ctx.Response, "{\"code\": 0}");
-                new Thread(() => { Thread.Sleep(200); listener.Stop(); Environment.Exit(0); }).Start();
+                // _exit: Mono's Environment.Exit now and then hangs here, and the client would then
+                // not start the service again while this process remains.
+                new Thread(() => { Thread.Sleep(200); Mono.Unix.Native.Syscall._exit(0); }).Start();
                 return;
             default:
                 Reply(ctx.Response, Answer(action, q));
