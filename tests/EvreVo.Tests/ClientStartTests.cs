@@ -16,6 +16,9 @@ namespace EvreVo.Tests
         [Fact]
         public void ProgramStartsServiceThreadsAndMainWindow()
         {
+            // From stopped request threads, as a process starts: a main window closed before
+            // leaves the start flag set, and Main's start would then run no thread.
+            Service.StopThreads();
             Service.Stop();
             DataInfoManager.SetQRcode(null);
             long nLog = Service.LogLength();
