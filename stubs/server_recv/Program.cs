@@ -128,14 +128,41 @@ static class Program
         {
             WorkingDirectory = folder, UseShellExecute = false, RedirectStandardOutput = true,
         };
-        using (var p = Process.Start(psi))
+        string pvk = Path.Combine(folder, port + ".pvk");
+        while (true)
         {
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            if (p.ExitCode == 0) return true;
-            Console.WriteLine("server_recv: makecert failed ({0}): {1}", p.ExitCode, output);
-            return false;
+            using (var p = Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                if (p.ExitCode != 0)
+                {
+                    Console.WriteLine("server_recv: makecert failed ({0}): {1}", p.ExitCode, output);
+                    return false;
+                }
+            }
+            if (KeyPartsFull(File.ReadAllBytes(pvk))) return true;
+            // makecert takes up a key file that exists, so the next round needs it gone.
+            Console.WriteLine("server_recv: makecert gave a key that TLS can't use; making another");
+            File.Delete(pvk);
         }
+    }
+
+    /// <summary>
+    /// Mono's TLS resets every handshake when a part of the key is shorter than its field (its top
+    /// byte zero), which about one makecert key in a hundred is. The key file holds, after its
+    /// 44-byte headers (the bit length at 36), the modulus, P, Q, DP, DQ, InverseQ and D, each
+    /// little-endian and of fixed length.
+    /// </summary>
+    static bool KeyPartsFull(byte[] pvk)
+    {
+        int bytes = BitConverter.ToInt32(pvk, 36) / 8, pos = 44;
+        foreach (int size in new[] { bytes, bytes / 2, bytes / 2, bytes / 2, bytes / 2, bytes / 2, bytes })
+        {
+            pos += size;
+            if (pvk[pos - 1] == 0) return false;
+        }
+        return true;
     }
 
     static string FindMac()
