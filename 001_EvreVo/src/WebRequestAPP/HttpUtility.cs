@@ -405,6 +405,10 @@ namespace WebRequestAPP
                 else
                     url += param;
 
+            // As in PostStream: without it a streamed GET sent before any other request fails the
+            // service's certificate.
+            ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CheckValidationResult);
+
             HttpWebRequest httpRequest = WebRequest.Create(url) as HttpWebRequest;
             httpRequest.Method = "GET";
             httpRequest.ContentType = "application/x-www-form-urlencoded";
