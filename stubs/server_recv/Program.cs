@@ -149,9 +149,10 @@ static class Program
     }
 
     /// <summary>
-    /// Mono's TLS resets every handshake when a part of the key is shorter than its field (its top
-    /// byte zero), which about one makecert key in a hundred is. The key file holds, after its
-    /// 44-byte headers (the bit length at 36), the modulus, P, Q, DP, DQ, InverseQ and D, each
+    /// Whether every part of the key fills its field (its top byte not zero). Mono's TLS resets
+    /// every handshake with a short D, DP or DQ, which about one makecert key in a hundred has; a
+    /// short InverseQ was seen to work, but any short part is made anew. The key file holds, after
+    /// its 44-byte headers (the bit length at 36), the modulus, P, Q, DP, DQ, InverseQ and D, each
     /// little-endian and of fixed length.
     /// </summary>
     static bool KeyPartsFull(byte[] pvk)
