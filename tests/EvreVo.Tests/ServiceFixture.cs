@@ -127,7 +127,9 @@ namespace EvreVo.Tests
 
         /// <summary>
         /// Request threads stopped, and the manage thread of the last start ended, so that only
-        /// one ever runs and nothing changes the thread lists while it stops them.
+        /// one ever runs and nothing changes the thread lists while it stops them. A request
+        /// thread that only begins after the stop clears it, so the stop is set again while the
+        /// manage thread runs.
         /// </summary>
         public static void StopThreads()
         {
@@ -135,7 +137,12 @@ namespace EvreVo.Tests
             Thread manage = (Thread)typeof(ThreadManager).GetField("m_ManageThread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             if ((manage.ThreadState & ThreadState.Unstarted) == 0)
             {
-                Assert.True(manage.Join(30000), "the manage thread did not end");
+                DateTime end = DateTime.Now.AddMilliseconds(30000);
+                while (!manage.Join(100) && DateTime.Now < end)
+                {
+                    ThreadManager.ThreadForceStop();
+                }
+                Assert.True(manage.Join(0), "the manage thread did not end");
             }
         }
 
